@@ -208,17 +208,15 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 				{
 					if (_reader.NodeType == XmlNodeType.Element)
 					{
-						foreach(string s in names)
+						for (int n = 0; n < names.Length; n++)
 						{
-							if (_reader.Name == s)
+							i = n;
+							if (_reader.Name == names[n])
 							{
 								found = true;
 								result = _reader.GetAttribute(attribute);
 								break;
 							}
-							// i counts across every element visited and never resets, so it can
-							// run past the end of names; the catch then throws on names[i].
-							i++;
 						}
 					}
 				}

@@ -169,7 +169,8 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 		//
 		private string ParseSystemInfo()
 		{
-			string value = string.Empty;
+			string value = string.Empty,
+				   path = string.Empty;
 			try
 			{
 				using (Parser p = new Parser(SystemInformation, string.Empty))
@@ -177,7 +178,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 					if (p != null)
 					{
 						// Every matching Media element is visited, so the last match wins; the
-						// returned path is the last one read, even if it does not match.
+						// returned path is the path of that match.
 						while (p.FindElement("Media", "path", out value))
 						{
 							if(value != string.Empty && value != null)
@@ -190,6 +191,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 								if (value.EndsWith(Name) || name.ToUpper() == Name)
 								{
 									_versionInfo = p.GetAttribute("version");
+									path = value;
 								}
 							}
 						}
@@ -200,7 +202,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 			{
 				ExceptionHelp.GenerateException(this, "ParseSystemInfo", e);
 			}
-			return value;
+			return path;
 		}
 
 		private void ReadOptionRegistry()

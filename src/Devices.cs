@@ -102,7 +102,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 
                         if (Environment.OSVersion.Platform == PlatformID.WinCE ||
                             ControllerType == ControllerType.Sim) // InCE OR IsRobotStudio
-                            localPath = "/Temp/" + fileName;
+                            localPath = string.Format("/Temp/{0}/{1}", language, fileName);
 						else
 							localPath = path;     
 
@@ -161,7 +161,8 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 					GetFiles(fs, ".", _regLocalPath, 
                                  "struct", StructFiles);
 
-					// get the TEXT files
+					// get the TEXT files of the current language
+					TextFiles.Clear();
 					GetFiles(fs, SystemInfo.Language, _regLocalPath, 
                                  "text", TextFiles);
 				}

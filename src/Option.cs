@@ -188,7 +188,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 								// end with the name of the main option component.
 								// The sub component's (value's) ram disk path sometimes differs,
 								// so just require that it ends with the name of the main component.
-								if (value.EndsWith(Name) || name.ToUpper() == Name)
+								if (value.EndsWith(Name) || (name != null && name.ToUpper() == Name))
 								{
 									_versionInfo = p.GetAttribute("version");
 									path = value;
@@ -238,10 +238,9 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 						{
 							string fileName = string.Empty;
 							fileName = reader.GetAttribute("option");
-							// The last matching element wins. If an element has a path but no
-							// option attribute, GetAttribute returns null and ToUpper throws into
-							// the catch.
-							if(path.EndsWith(Name) || fileName.ToUpper() == Name)
+							// The last matching element wins; an element without an option
+							// attribute can match only by its path.
+							if(path.EndsWith(Name) || (fileName != null && fileName.ToUpper() == Name))
 							{
 								NetTrace.Write("-  Hd0a Path: {0}\n", path);
 								_path = path;

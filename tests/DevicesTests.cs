@@ -38,8 +38,8 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo.Tests
 		{
 			using (Devices devices = _controller.Connect(ControllerType.Sim))
 			{
-				Assert.Equal(new[] { "/Temp/t_struct.xml" }, Devices.StructFiles);
-				Assert.Equal(new[] { "/Temp/t_text.xml" }, Devices.TextFiles);
+				Assert.Equal(new[] { "/Temp/./t_struct.xml" }, Devices.StructFiles);
+				Assert.Equal(new[] { "/Temp/en/t_text.xml" }, Devices.TextFiles);
 				Assert.All(TestController.TempCopies.Take(3), file => Assert.True(File.Exists(file)));
 				Assert.Equal("Drive", devices.GetDevices()[0].Name);
 			}
@@ -54,6 +54,21 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo.Tests
 				Assert.Empty(Devices.StructFiles);
 				Assert.Empty(Devices.TextFiles);
 				Assert.Equal("1", devices.GetDevices()[0].Name);
+			}
+		}
+
+		[Fact]
+		public void NewDevicesAfterALanguageChangeReadsTheNewLanguagesTexts()
+		{
+			_controller.Write("data/de/t_text.xml", "<T><Text resourceID=\"d1\">Antrieb</Text></T>");
+			foreach (ControllerType type in new[] { ControllerType.Sim, ControllerType.Real })
+			{
+				SystemInfo.Language = "en";
+				using (Devices devices = _controller.Connect(type))
+					Assert.Equal("Drive", devices.GetDevices()[0].Name);
+				SystemInfo.Language = "de";
+				using (Devices devices = _controller.Connect(type))
+					Assert.Equal("Antrieb", devices.GetDevices()[0].Name);
 			}
 		}
 

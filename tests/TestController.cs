@@ -19,7 +19,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo.Tests
 	internal class TestController : IDisposable
 	{
 		internal static readonly string[] TempCopies = { "/Temp/devices_registry.xml",
-			"/Temp/t_struct.xml", "/Temp/t_text.xml", "/Temp/option_registry.xml" };
+			"/Temp/t_struct.xml", "/Temp/en/t_text.xml", "/Temp/option_registry.xml", "/Temp/de/t_text.xml" };
 
 		internal readonly string Root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 

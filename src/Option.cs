@@ -227,7 +227,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 						}
 					}
 				}
-				reader = new XmlTextReader(new StreamReader("/Temp/option_registry.xml"));
+				reader = new XmlTextReader(new StreamReader(locOpRegfile));
 				reader.XmlResolver = null;
 				while(reader.Read())
 				{

@@ -236,11 +236,10 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 						string path = reader.GetAttribute("path");
 						if(path != null && path != string.Empty)
 						{
-							string fileName = string.Empty;
-							fileName = reader.GetAttribute("option");
+							string optionName = reader.GetAttribute("option");
 							// The last matching element wins; an element without an option
 							// attribute can match only by its path.
-							if(path.EndsWith(Name) || (fileName != null && fileName.ToUpper() == Name))
+							if(path.EndsWith(Name) || (optionName != null && optionName.ToUpper() == Name))
 							{
 								NetTrace.Write("-  Hd0a Path: {0}\n", path);
 								_path = path;

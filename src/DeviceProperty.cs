@@ -69,8 +69,7 @@ namespace DRAVEVIO.Robotics.Dcl.SystemInfo
 				{
 					using (Parser p = new Parser(_xml, string.Empty))
 					{
-						string res		= string.Empty,
-						       display	= string.Empty;
+						string display = string.Empty;
 
 						if (p.FindElement("Property"))
 						{
